@@ -3,11 +3,11 @@ using System;
 namespace CommonCompiledDesignTimeSupport
 {
     /// <summary>
-    /// The property names match ItemType on the export attribute, ignoring case.
+    /// The property names match ItemType on the export attribute, by exact case.
     /// </summary>
     public interface IPreprocessedTemplateComposition
     {
-        Type itemType { get; set; }
+        Type ItemType { get; }
 
     }
 }

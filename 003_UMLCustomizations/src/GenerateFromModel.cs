@@ -57,7 +57,7 @@ namespace UMLCustomizations {
             var allClasses = myModelStore.AllInstances<IElement>();
             foreach (var export in exports) {
                 var template = export.Value;
-                var elementType = export.Metadata.itemType;
+                var elementType = export.Metadata.ItemType;
                 // Compares each element's runtime type with the template's declared item type, so
                 // a template declared for an interface or base type receives every element
                 // deriving from it.
@@ -69,7 +69,7 @@ namespace UMLCustomizations {
                     // the template.
                     var folder = Path.Combine(outputRoot, template.RelativeFileLocation);
                     var fileName = Path.Combine(folder, template.FileName);
-                    var fileContent = template.Transform();
+                    var fileContent = template.TransformText();
                     // no check is done to determine the existence and equality of the fileName
                     if (!Directory.Exists(folder)) {
                         Directory.CreateDirectory(folder);
