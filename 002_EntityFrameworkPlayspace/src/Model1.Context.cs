@@ -1,7 +1,7 @@
 namespace Entity_Framework_Playspace
 {
-    using System.Data.Objects;
-    using System.Data.EntityClient;
+    using System.Data.Entity.Core.Objects;
+    using System.Data.Entity.Core.EntityClient;
     
     /// <summary>
     /// Object context exposing the Entity1 and Entity2 sets; each set is created on first access
