@@ -23,7 +23,7 @@ namespace CommonCompiledDesignTimeSupport
             // store whatever its solution path; reading this property also resets the access time.
             get
             {
-                if ((ModelStoreCache == null) || CacheIsOld())
+                if (CacheIsOld() || (ModelStoreCache == null))
                 {
                     ModelStoreCache = GetModelStore();
                 }
