@@ -97,15 +97,14 @@ namespace UMLCustomizations {
         }
 
         private string GetOutputSolutionRootPath(IDiagram diagram, XDocument doc) {
-            var defaultPath = @"..";
+            var defaultPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(diagram.FileName), @".."));
             if (doc == null) return defaultPath;
             var element = doc.Descendants("projectRoot").FirstOrDefault();
             if (element == null) return defaultPath;
             var value = GetAttribute(element, "path");
             if (value == null) return defaultPath;
             // The projectRoot path is resolved against the diagram's folder, not the configuration
-            // file's folder. The default ".." stays relative and resolves against the process
-            // working directory.
+            // file's folder, as is the default "..".
             return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(diagram.FileName), value));
         }
 
