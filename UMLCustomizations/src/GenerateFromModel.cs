@@ -42,9 +42,9 @@ namespace UMLCustomizations {
             var configFileName = GetConfigFileName(diagram);
             var doc = GetConfigurationFile(configFileName);
 
-            var path = GetDiscoveryPaths(configFileName, doc);
+            var paths = GetDiscoveryPaths(configFileName, doc);
             var outputRoot = GetOutputSolutionRootPath(diagram, doc);
-            var compositionContainer = Compose(path);
+            var compositionContainer = Compose(paths);
 
             if (compositionContainer == null) {
                 return;
@@ -54,16 +54,16 @@ namespace UMLCustomizations {
             // so templates that import IModelStore can be satisfied when they are composed.
             compositionContainer.ComposeExportedValue<IModelStore>(AttributedModelServices.GetContractName(typeof(IModelStore)), myModelStore);
             var exports = compositionContainer.GetExports<IPreprocessedTemplate, IPreprocessedTemplateComposition>();
-            var allClasses = myModelStore.AllInstances<IElement>();
+            var allElements = myModelStore.AllInstances<IElement>();
             foreach (var export in exports) {
                 var template = export.Value;
                 var elementType = export.Metadata.ItemType;
                 // Compares each element's runtime type with the template's declared item type, so
                 // a template declared for an interface or base type receives every element
                 // deriving from it.
-                var matchingClasses = allClasses.Where(x => elementType.IsAssignableFrom(x.GetType()));
-                foreach (var @class in matchingClasses) {
-                    template.Initialize(@class);
+                var matchingElements = allElements.Where(x => elementType.IsAssignableFrom(x.GetType()));
+                foreach (var element in matchingElements) {
+                    template.Initialize(element);
                     // The output path is formed only after Initialize, because
                     // RelativeFileLocation and FileName may depend on the element just given to
                     // the template.
