@@ -85,22 +85,19 @@ namespace CommonCompiledDesignTimeSupport
             var modelProject = ModelingProject.LoadReadOnly(modelFilePaths.First(), null);
 
 
-            IModelStore modelStore = modelProject.Store;
-            return modelStore;
+            return modelProject.Store;
         }
 
         public IEnumerable<INamespace> GetNamespacesFor<T>()
             where T : INamedElement
         {
             // Distinct compares namespace references, so each namespace is listed once per store.
-            var namespaces = ModelStore.AllInstances<T>().Select(x => x.Namespace).Distinct();
-            return namespaces;
+            return ModelStore.AllInstances<T>().Select(x => x.Namespace).Distinct();
         }
 
         public IEnumerable<IClass> GetClassesForNamespace(INamespace nspace)
         {
-            var classes = ModelStore.AllInstances<IClass>().Where(x => x.Namespace == nspace);
-            return classes;
+            return ModelStore.AllInstances<IClass>().Where(x => x.Namespace == nspace);
         }
 
         public string CSharpTypeName(IProperty property)
@@ -156,8 +153,7 @@ namespace CommonCompiledDesignTimeSupport
 
         public IEnumerable<IEnumeration> GetEnumsForNamespace(INamespace nspace)
         {
-            var enums = ModelStore.AllInstances<IEnumeration>().Where(x => x.Namespace == nspace);
-            return enums;
+            return ModelStore.AllInstances<IEnumeration>().Where(x => x.Namespace == nspace);
         }
 
         public IEnumerable<IEnumerationLiteral> GetLiteralsForEnum(IEnumeration enumeration)

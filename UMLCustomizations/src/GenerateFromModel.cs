@@ -85,15 +85,14 @@ namespace UMLCustomizations {
             // Searches every folder under the diagram's parent directory and takes the first match
             // in enumeration order, so with several configuration files the chosen one is not
             // predictable. Returns null when none exists.
-            return Directory.EnumerateFiles(Path.Combine(Path.GetDirectoryName(diagram.FileName), ".."), "*" + ".generationconfiguration", SearchOption.AllDirectories).Select(x => x).FirstOrDefault();
+            return Directory.EnumerateFiles(Path.Combine(Path.GetDirectoryName(diagram.FileName), ".."), "*" + ".generationconfiguration", SearchOption.AllDirectories).FirstOrDefault();
         }
 
         private XDocument GetConfigurationFile(string configFileName) {
             if (configFileName == null) {
                 return null;
             }
-            var doc = XDocument.Load(configFileName);
-            return doc;
+            return XDocument.Load(configFileName);
         }
 
         private string GetOutputSolutionRootPath(IDiagram diagram, XDocument doc) {
